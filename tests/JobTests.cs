@@ -118,7 +118,7 @@ namespace KGnTaplaBD.Tests
                 var error = Assert.Throws<COMException>(() => tapla.Generic(new object[] { "a" }, out _));
                 Assert.Contains("El tiempo de inactividad ha sido superado", error.Message);
                 Assert.Equal("", tapla.AS_GetProviderNames());
-                Assert.True(second.Printed("ProgramLogin(luis, clave)"));
+                Assert.True(second.Printed("ProgramLogin([luis, clave])"));
             }
 
             using (var third = new StandIn(address))

@@ -1,5 +1,3 @@
-using System;
-using System.Runtime.InteropServices;
 using Xunit;
 
 namespace KGnTaplaBD.Tests

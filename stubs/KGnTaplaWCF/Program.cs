@@ -60,7 +60,7 @@ namespace KGnTaplaWCF
 
         public int ProgramLogin(object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
-            Log("ProgramLogin", pDataIN);
+            Log("ProgramLogin", (object)pDataIN);
             pDataOUT = null;
             pStError = "";
             if (pDataIN == null || pDataIN.Length == 0 || string.IsNullOrEmpty(Convert.ToString(pDataIN[0])))
@@ -75,14 +75,14 @@ namespace KGnTaplaWCF
 
         public void AsignaEmpresa(object[] pDataIN)
         {
-            Log("AsignaEmpresa", pDataIN);
+            Log("AsignaEmpresa", (object)pDataIN);
             LoggedIn();
             company = pDataIN == null || pDataIN.Length == 0 ? null : pDataIN[0];
         }
 
         public int EjecutarSQL(object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
-            Log("EjecutarSQL", pDataIN);
+            Log("EjecutarSQL", (object)pDataIN);
             LoggedIn();
             pDataOUT = null;
             pStError = "";
@@ -98,7 +98,7 @@ namespace KGnTaplaWCF
 
         public int Generic(object[] pDataIN, out object[] pDataOUT)
         {
-            Log("Generic", pDataIN);
+            Log("Generic", (object)pDataIN);
             LoggedIn();
             pDataOUT = pDataIN;
             return pDataIN == null ? 0 : pDataIN.Length;
@@ -126,7 +126,7 @@ namespace KGnTaplaWCF
 
         public int GenerarRMT(object[] pDataIN)
         {
-            Log("GenerarRMT", pDataIN);
+            Log("GenerarRMT", (object)pDataIN);
             LoggedIn();
             return pDataIN == null ? 0 : pDataIN.Length;
         }
@@ -206,8 +206,7 @@ namespace KGnTaplaWCF
 
         public override XmlObjectSerializer CreateSerializer(Type type, System.Xml.XmlDictionaryString name, System.Xml.XmlDictionaryString ns, IList<Type> knownTypes)
         {
-            List<Type> types = new List<Type>(knownTypes ?? new Type[0]) { typeof(object[]) };
-            return new DataContractSerializer(type, name, ns, types);
+            return CreateSerializer(type, name.Value, ns.Value, knownTypes);
         }
     }
 
