@@ -41,21 +41,13 @@ namespace KGnTaplaWCF
                 throw new FaultException("No hay ningún usuario conectado en esta sesión");
         }
 
+        /// <summary>The provider's rows; callers hold the lock on Providers.</summary>
         private static List<object> Rows(string providerName)
         {
-            lock (Providers)
-            {
-                List<object> rows;
-                if (!Providers.TryGetValue(providerName ?? "", out rows))
-                    Providers[providerName ?? ""] = rows = new List<object>();
-                return rows;
-            }
-        }
-
-        private static void AddRow(string providerName, object row)
-        {
-            List<object> rows = Rows(providerName);
-            lock (Providers) rows.Add(row);
+            List<object> rows;
+            if (!Providers.TryGetValue(providerName ?? "", out rows))
+                Providers[providerName ?? ""] = rows = new List<object>();
+            return rows;
         }
 
         public int ProgramLogin(object[] pDataIN, out object[] pDataOUT, out string pStError)
@@ -135,7 +127,7 @@ namespace KGnTaplaWCF
         {
             Log("AS_ApplyUpdates", ProviderName, Delta, MaxErrors, OwnerData);
             LoggedIn();
-            AddRow(ProviderName, Delta);
+            lock (Providers) Rows(ProviderName).Add(Delta);
             ErrorCount = 0;
             return null;
         }
@@ -144,7 +136,7 @@ namespace KGnTaplaWCF
         {
             Log("AS_Execute", ProviderName, CommandText, Params, OwnerData);
             LoggedIn();
-            AddRow(ProviderName, CommandText);
+            lock (Providers) Rows(ProviderName).Add(CommandText);
         }
 
         public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object[] Params, ref object OwnerData)
