@@ -69,8 +69,11 @@ namespace KGnTaplaBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
-            // Each call replaces the channel without closing the previous one. The endpoint values
-            // are stored so that InicializaServer can rebuild the channel later.
+            // The previous channel, often faulted when a reconnect rebuilds it, is aborted before it
+            // is replaced. The endpoint values are stored so that InicializaServer can rebuild the
+            // channel later.
+            if (this.com != null)
+                ((IClientChannel)this.com).Abort();
             this.com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKGnTaplaWCF>(valueA, valueB).Channel;
             return;
         }
@@ -148,9 +151,9 @@ namespace KGnTaplaBD
             try
             {
                 object objreturn = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrParams, ref OwnerData);
-                // Params is reset to "" on success and in the retry paths, so any changes the
-                // service made to arrParams are never returned to the caller.
-                Params = "";
+                // The service's arrParams, with any output parameters, is returned in Params, on
+                // success and in the retry paths.
+                Params = arrParams;
                 return objreturn;
             }
             catch (FaultException FEx)
@@ -161,14 +164,14 @@ namespace KGnTaplaBD
             {
                 InicializaServer();
                 object objreturn = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrParams, ref OwnerData);
-                Params = "";
+                Params = arrParams;
                 return objreturn;
             }
             catch (TimeoutException TEx)  //Control de inactividad
             {
                 InicializaServer();
                 object objreturn = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrParams, ref OwnerData);
-                Params = "";
+                Params = arrParams;
                 return objreturn;
             }
             catch (Exception Ex)

@@ -78,7 +78,7 @@ namespace KGnTaplaBD.Tests
             Assert.Equal(new object[] { "fila1", "fila2" }, (object[])records);
             Assert.Equal(2, recsOut);
             Assert.Equal(new object[] { "" }, (object[])owner);
-            Assert.Equal("", parameters);
+            Assert.Equal(new object[] { "" }, (object[])parameters);
 
             Assert.Contains("clientes", ((string)appServer.AS_GetProviderNames()).Split(','));
             Assert.Equal(2, appServer.AS_GetParams("clientes", ref owner));
