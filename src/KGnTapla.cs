@@ -47,7 +47,6 @@ namespace KGnTaplaBD
 
         public KGnTapla()
         {
-            return;
         }
         /// <summary>
         /// Rebuilds the channel from the last Set_Appserver arguments and replays the last
@@ -62,7 +61,6 @@ namespace KGnTaplaBD
             // cannot reach the server does not throw here; the retry that follows is what fails.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new System.Runtime.InteropServices.COMException(g_Txterror);
-            return;
         }
 
         public void Set_Appserver(string valueA, string valueB)
@@ -75,11 +73,10 @@ namespace KGnTaplaBD
             if (this.com != null)
                 ((IClientChannel)this.com).Abort();
             this.com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKGnTaplaWCF>(valueA, valueB).Channel;
-            return;
         }
 
         private void OnChannelFaulted(object sender, EventArgs e)
-        { return; }
+        { }
 
         #region IAppServer
         public object AS_ApplyUpdates(string ProviderName,
@@ -593,7 +590,6 @@ namespace KGnTaplaBD
                     (this.com as ICommunicationObject).Close();
                 }
             }
-            return;
         }
 
 
