@@ -98,7 +98,7 @@ namespace KGnTaplaBD
                 // it is a server-side error and should be reported, not retried after a reconnect.
                 throw new System.Runtime.InteropServices.COMException(FEx.Message);
             }
-            catch (CommunicationException CEx)
+            catch (CommunicationException)
             {
                 // Reconnect path: InicializaServer builds a new channel and logs in again with the
                 // stored arguments, then the call is retried once. If the retry also fails, its
@@ -108,7 +108,7 @@ namespace KGnTaplaBD
                 object objreturn = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 return (objreturn != null) ? objreturn : System.DBNull.Value;
             }
-            catch (TimeoutException TEx)  //Control de inactividad
+            catch (TimeoutException)  //Control de inactividad
             {
                 InicializaServer();
                 object objreturn = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
@@ -157,14 +157,14 @@ namespace KGnTaplaBD
             {
                 throw new System.Runtime.InteropServices.COMException(FEx.Message);
             }
-            catch (CommunicationException CEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 object objreturn = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrParams, ref OwnerData);
                 Params = arrParams;
                 return objreturn;
             }
-            catch (TimeoutException TEx)  //Control de inactividad
+            catch (TimeoutException)  //Control de inactividad
             {
                 InicializaServer();
                 object objreturn = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrParams, ref OwnerData);
@@ -192,7 +192,7 @@ namespace KGnTaplaBD
             {
                 throw new System.Runtime.InteropServices.COMException(FEx.Message);
             }
-            catch (CommunicationException CEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 object objreturn = com.AS_DataRequest(ProviderName, arrData);
@@ -222,7 +222,7 @@ namespace KGnTaplaBD
             {
                 throw new System.Runtime.InteropServices.COMException(FEx.Message);
             }
-            catch (CommunicationException CEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 object objreturn = com.AS_GetProviderNames();
@@ -250,7 +250,7 @@ namespace KGnTaplaBD
             {
                 throw new System.Runtime.InteropServices.COMException(FEx.Message);
             }
-            catch (CommunicationException CEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 object objreturn = com.AS_GetParams(ProviderName, ref OwnerData);
@@ -280,7 +280,7 @@ namespace KGnTaplaBD
             {
                 throw new System.Runtime.InteropServices.COMException(FEx.Message);
             }
-            catch (CommunicationException CEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 object objreturn = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
@@ -543,7 +543,7 @@ namespace KGnTaplaBD
             {
                 throw new System.Runtime.InteropServices.COMException(FEx.Message);
             }
-            catch (CommunicationException CEx)
+            catch (CommunicationException)
             {
                 // A dropped connection or timeout triggers one login and retry. The input is cast
                 // again here because the array declared in the try block is not in scope in the
@@ -556,7 +556,7 @@ namespace KGnTaplaBD
                 pDataOUT = dataout;
                 return returnvalue;
             }
-            catch (TimeoutException TEx)  //Control de inactividad
+            catch (TimeoutException)  //Control de inactividad
             {
                 InicializaServer();
                 object[] arrdataIN = (object[])pDataIN;
