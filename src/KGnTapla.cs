@@ -185,8 +185,7 @@ namespace KGnTaplaBD
             object[] arrData = (!(Data is DBNull)) ? (object[])Data : new object[] { "" };
             try
             {
-                object objreturn = com.AS_DataRequest(ProviderName, arrData);
-                return objreturn;
+                return com.AS_DataRequest(ProviderName, arrData);
             }
             catch (FaultException FEx)
             {
@@ -195,8 +194,7 @@ namespace KGnTaplaBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object objreturn = com.AS_DataRequest(ProviderName, arrData);
-                return objreturn;
+                return com.AS_DataRequest(ProviderName, arrData);
             }
             catch (TimeoutException TEx)  //Control de inactividad
             {
@@ -215,8 +213,7 @@ namespace KGnTaplaBD
         {
             try
             {
-                object objreturn = com.AS_GetProviderNames();
-                return objreturn;
+                return com.AS_GetProviderNames();
             }
             catch (FaultException FEx)
             {
@@ -225,8 +222,7 @@ namespace KGnTaplaBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object objreturn = com.AS_GetProviderNames();
-                return objreturn;
+                return com.AS_GetProviderNames();
             }
             catch (TimeoutException TEx)  //Control de inactividad
             {
@@ -243,8 +239,7 @@ namespace KGnTaplaBD
         {
             try
             {
-                object objreturn = com.AS_GetParams(ProviderName, ref OwnerData);
-                return objreturn;
+                return com.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (FaultException FEx)
             {
@@ -253,8 +248,7 @@ namespace KGnTaplaBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object objreturn = com.AS_GetParams(ProviderName, ref OwnerData);
-                return objreturn;
+                return com.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (TimeoutException TEx)  //Control de inactividad
             {
@@ -273,8 +267,7 @@ namespace KGnTaplaBD
         {
             try
             {
-                object objreturn = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                return objreturn;
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (FaultException FEx)
             {
@@ -283,8 +276,7 @@ namespace KGnTaplaBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object objreturn = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                return objreturn;
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (TimeoutException TEx)  //Control de inactividad
             {
@@ -483,8 +475,7 @@ namespace KGnTaplaBD
             try
             {
                 object[] arrdataIN = (object[])pDataIN;
-                int returnvalue = com.GenerarRMT(arrdataIN);
-                return returnvalue;
+                return com.GenerarRMT(arrdataIN);
             }
             catch (FaultException FEx)
             {
