@@ -11,7 +11,7 @@ namespace KGnTaplaBD
     [ComVisible(true)]
     public interface IKGnTapla
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string serverAddress, string serviceName);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();
@@ -37,8 +37,8 @@ namespace KGnTaplaBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_serverAddress;
+        private string g_serviceName;
         /// <summary>
         /// Shown to the user when a session is treated as timed out through inactivity and is not
         /// re-established automatically.
@@ -56,23 +56,23 @@ namespace KGnTaplaBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_serverAddress, g_serviceName);
             // ProgramLogin returns 0 on a communication or timeout failure, so a reconnect that
             // cannot reach the server does not throw here; the retry that follows is what fails.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new System.Runtime.InteropServices.COMException(g_Txterror);
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string serverAddress, string serviceName)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_serverAddress = serverAddress;
+            g_serviceName = serviceName;
             // The previous channel, often faulted when a reconnect rebuilds it, is aborted before it
             // is replaced. The endpoint values are stored so that InicializaServer can rebuild the
             // channel later.
             if (this.com != null)
                 ((IClientChannel)this.com).Abort();
-            this.com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKGnTaplaWCF>(valueA, valueB).Channel;
+            this.com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKGnTaplaWCF>(serverAddress, serviceName).Channel;
         }
 
         private void OnChannelFaulted(object sender, EventArgs e)
