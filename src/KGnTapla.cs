@@ -298,7 +298,7 @@ namespace KGnTaplaBD
                                                 ref object Params,
                                                 ref object OwnerData)
         {
-            //										'//Llamar método  AS_Execute del objeto KGnTapla del Servidor
+            // Llamar método AS_Execute del objeto KGnTapla del Servidor
             try
             {
                 com.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
@@ -324,7 +324,7 @@ namespace KGnTaplaBD
         #region KGnTapla
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
         {
-            //										'//Llamar método  ProgramLogin del objeto KGnTapla del Servidor
+            // Llamar método ProgramLogin del objeto KGnTapla del Servidor
             try
             {
                 // Keep this assignment before the service call: InicializaServer replays g_data_in
@@ -367,7 +367,7 @@ namespace KGnTaplaBD
         }
         public int Generic(object pDataIN, out object pDataOUT)
         {
-            //										'//Llamar método  Generic del objeto KGnTapla del Servidor
+            // Llamar método Generic del objeto KGnTapla del Servidor
             object[] arrdataIN = (pDataIN is DBNull) ? new object[]{""} : (object[])pDataIN;
             
             try
