@@ -35,7 +35,7 @@ namespace KGnTaplaWCF
             return items == null ? Convert.ToString(value) : "[" + string.Join(", ", items.Select(Show)) + "]";
         }
 
-        private void LoggedIn()
+        private void RequireLogin()
         {
             if (user == null)
                 throw new FaultException("No hay ningún usuario conectado en esta sesión");
@@ -68,14 +68,14 @@ namespace KGnTaplaWCF
         public void AsignaEmpresa(object[] pDataIN)
         {
             Log("AsignaEmpresa", (object)pDataIN);
-            LoggedIn();
+            RequireLogin();
             company = pDataIN == null || pDataIN.Length == 0 ? null : pDataIN[0];
         }
 
         public int EjecutarSQL(object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
             Log("EjecutarSQL", (object)pDataIN);
-            LoggedIn();
+            RequireLogin();
             pDataOUT = null;
             pStError = "";
             string sql = pDataIN == null || pDataIN.Length == 0 ? "" : Convert.ToString(pDataIN[0]);
@@ -91,7 +91,7 @@ namespace KGnTaplaWCF
         public int Generic(object[] pDataIN, out object[] pDataOUT)
         {
             Log("Generic", (object)pDataIN);
-            LoggedIn();
+            RequireLogin();
             pDataOUT = pDataIN;
             return pDataIN == null ? 0 : pDataIN.Length;
         }
@@ -99,34 +99,34 @@ namespace KGnTaplaWCF
         public DateTime BuscarFechaServidor()
         {
             Log("BuscarFechaServidor");
-            LoggedIn();
+            RequireLogin();
             return DateTime.Now;
         }
 
         public void ActualizarSalidas(string pStCodProg)
         {
             Log("ActualizarSalidas", pStCodProg);
-            LoggedIn();
+            RequireLogin();
         }
 
         public void BuscarPathProgramaArreglo(object[] pArrPrograma, string pStParams, string pStTipUsua, string pStCodUsua, out object[] pDataOUT)
         {
             Log("BuscarPathProgramaArreglo", pArrPrograma, pStParams, pStTipUsua, pStCodUsua);
-            LoggedIn();
+            RequireLogin();
             pDataOUT = (pArrPrograma ?? new object[0]).Select(code => (object)("/programas/" + code + " " + pStParams)).ToArray();
         }
 
         public int GenerarRMT(object[] pDataIN)
         {
             Log("GenerarRMT", (object)pDataIN);
-            LoggedIn();
+            RequireLogin();
             return pDataIN == null ? 0 : pDataIN.Length;
         }
 
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
             Log("AS_ApplyUpdates", ProviderName, Delta, MaxErrors, OwnerData);
-            LoggedIn();
+            RequireLogin();
             lock (Providers) Rows(ProviderName).Add(Delta);
             ErrorCount = 0;
             return null;
@@ -135,14 +135,14 @@ namespace KGnTaplaWCF
         public void AS_Execute(string ProviderName, string CommandText, ref object Params, ref object OwnerData)
         {
             Log("AS_Execute", ProviderName, CommandText, Params, OwnerData);
-            LoggedIn();
+            RequireLogin();
             lock (Providers) Rows(ProviderName).Add(CommandText);
         }
 
         public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object[] Params, ref object OwnerData)
         {
             Log("AS_GetRecords", ProviderName, Count, Options, CommandText, Params, OwnerData);
-            LoggedIn();
+            RequireLogin();
             object[] rows;
             lock (Providers) rows = Rows(ProviderName).ToArray();
             if (Count >= 0)
@@ -155,7 +155,7 @@ namespace KGnTaplaWCF
         public object AS_GetProviderNames()
         {
             Log("AS_GetProviderNames");
-            LoggedIn();
+            RequireLogin();
             lock (Providers)
                 return string.Join(",", Providers.Where(p => p.Value.Count > 0).Select(p => p.Key));
         }
@@ -163,21 +163,21 @@ namespace KGnTaplaWCF
         public object AS_GetParams(string ProviderName, ref object OwnerData)
         {
             Log("AS_GetParams", ProviderName, OwnerData);
-            LoggedIn();
+            RequireLogin();
             lock (Providers) return Rows(ProviderName).Count;
         }
 
         public object AS_RowRequest(string ProviderName, object Row, int RequestType, ref object OwnerData)
         {
             Log("AS_RowRequest", ProviderName, Row, RequestType, OwnerData);
-            LoggedIn();
+            RequireLogin();
             return Row;
         }
 
         public object AS_DataRequest(string ProviderName, object[] Data)
         {
             Log("AS_DataRequest", ProviderName, Data);
-            LoggedIn();
+            RequireLogin();
             return Data;
         }
     }
